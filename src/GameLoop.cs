@@ -671,7 +671,7 @@ namespace Beach_Paddle
             }
 
             // Check to see if either player won to change the GameState.
-            if (multi.winState == ScoreState.Player1 || multi.winState == ScoreState.Player2)
+            if (multi.winState == ScoreState.Player || multi.winState == ScoreState.Player2)
             {
                 prev_state = GameState.MPlaying;
                 multi.ClearLevel();
@@ -924,7 +924,7 @@ namespace Beach_Paddle
             }
             else
             {
-                if (multi.winState == ScoreState.Player1)
+                if (multi.winState == ScoreState.Player)
                 {
                     spriteBatch.Draw(this.t_player1WinScreen, Vector2.Zero, Color.White);
                 }
