@@ -165,6 +165,12 @@ namespace Beach_Paddle
                     pad.DrawHInvScale(pos, frame_no / 5, scale);
                     break;
             }
+
+            // The magnet turns toward the ball; the fan faces the playfield.
+            if (mag_flag)
+                magnet.Draw(magPos, magRot, 0);
+            if (fan_flag)
+                fan.Draw(fanPos, side == PaddlePos.Left ? 0.0f : 180.0f, fan_frame++);
         }
 
         float diff;

@@ -523,6 +523,14 @@ namespace Beach_Paddle
             {
                 solo.LMove(c_gmpd1.ThumbSticks.Left.Y);
             }
+            if (c_kbst.IsKeyDown(Keys.A) || c_gmpd1.IsButtonDown(Buttons.X))
+            {
+                solo.LMag();
+            }
+            if (c_kbst.IsKeyDown(Keys.D) || c_gmpd1.IsButtonDown(Buttons.B))
+            {
+                solo.LFan();
+            }
 
             //win or lose
             if (solo.winState == ScoreState.Player || solo.winState == ScoreState.AI)
@@ -655,6 +663,14 @@ namespace Beach_Paddle
             {
                 multi.LMove(c_gmpd1.ThumbSticks.Left.Y);
             }
+            if (c_kbst.IsKeyDown(Keys.A) || c_gmpd1.IsButtonDown(Buttons.X))
+            {
+                multi.LMag();
+            }
+            if (c_kbst.IsKeyDown(Keys.D) || c_gmpd1.IsButtonDown(Buttons.B))
+            {
+                multi.LFan();
+            }
 
             // p2 control
             if (c_kbst.IsKeyDown(Keys.W) || c_kbst.IsKeyDown(Keys.Up) || c_gmpd2.IsButtonDown(Buttons.DPadUp))
@@ -668,6 +684,14 @@ namespace Beach_Paddle
             else if (c_gmpd2.IsButtonDown(Buttons.LeftThumbstickDown) || c_gmpd2.IsButtonDown(Buttons.LeftThumbstickUp))
             {
                 multi.RMove(c_gmpd2.ThumbSticks.Left.Y);
+            }
+            if (c_kbst.IsKeyDown(Keys.A) || c_gmpd2.IsButtonDown(Buttons.X))
+            {
+                multi.RMag();
+            }
+            if (c_kbst.IsKeyDown(Keys.D) || c_gmpd2.IsButtonDown(Buttons.B))
+            {
+                multi.RFan();
             }
 
             // Check to see if either player won to change the GameState.
