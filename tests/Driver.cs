@@ -109,6 +109,18 @@ namespace Beach_Paddle.Tests
             Frames();
         }
 
+        /// <summary>
+        /// Once the start pause is over, sends the ball past the right paddle (a point for the left
+        /// one) or past the left paddle, far from either, and plays the frames the point takes.
+        /// </summary>
+        public void PointFor(bool left)
+        {
+            BLevel level = State == GameState.MPlaying ? (BLevel)Get<BMulti>("multi") : Get<BSolo>("solo");
+            Until(() => Field<double>(level, "start_timer") < 0);
+            Put(BLevel.ball, left ? 1000 : 280, 100, left ? 0 : 180);
+            Frames(3);
+        }
+
         /// <summary>The game takes a key as clicked on the frame it goes up.</summary>
         public void Press(Keys key)
         {

@@ -73,5 +73,249 @@ namespace Beach_Paddle.Tests
                 Assert.Equal(fan, game.Pixel(239, 420));        // at the paddle's fanPos
             }
         }
+    
+
+        [Fact]
+        public void TheMenuHighlightAndItsMarkersStepThroughEveryRowWithBuyInTrial()
+        {
+            using (Driver game = Driver.AtMenu())
+            {
+                BMainMenu menu = game.Get<BMainMenu>("mm");
+                MMItem[] down = { MMItem.Multiplayer, MMItem.Instructions, MMItem.Credits, MMItem.Buy, MMItem.Quit, MMItem.Quit };
+                foreach (MMItem row in down)
+                {
+                    game.Press(Keys.Down);
+                    Assert.Equal(row, menu.Highlighted);
+                    Assert.Equal(325 + 42 * (int)row, Driver.Field<Vector2>(menu, "lpos").Y);
+                    Assert.Equal(325 + 42 * (int)row, Driver.Field<Vector2>(menu, "rpos").Y);
+                }
+                game.Press(Keys.W);
+                Assert.Equal(MMItem.Buy, menu.Highlighted);
+                Assert.Equal(game.Texel("t_mm", 9, 9), game.Pixel(9, 9));
+            }
+        }
+
+        [Fact]
+        public void LevelSelectPlaysOnlyUnlockedLevelsAndEscReturns()
+        {
+            using (Driver game = Driver.AtMenu())
+            {
+                game.Press(Keys.Enter);
+                Assert.Equal(GameState.LevelSelect, game.State);
+                game.Press(Keys.Escape);
+                Assert.Equal(GameState.MainMenu, game.State);
+
+                game.Press(Keys.Enter);
+                game.Press(Keys.Down);
+                game.Press(Keys.Enter);
+                Assert.Equal(GameState.LevelSelect, game.State);    // level 2 is locked
+                game.Press(Keys.Up);
+                game.Press(Keys.Enter);
+                Assert.Equal(GameState.Playing, game.State);
+                Assert.Equal(1, BLevel.number);
+            }
+        }
+
+        [Fact]
+        public void TheBallPastTheAIsPaddleScoresForThePlayerAndMaxScorePointsWin()
+        {
+            using (Driver game = Driver.InMatch())
+            {
+                BSolo solo = game.Get<BSolo>("solo");
+                for (int point = 1; point < BLevel.max_score; point++)
+                {
+                    game.PointFor(left: true);
+                    Assert.Equal(point, solo.playerScore);
+                    Assert.Equal(ScoreState.Player, solo.lastPt);
+                    Assert.Equal(GameState.Playing, game.State);
+                }
+                // The scorer's side of the playfield is shown over the background.
+                Assert.Equal(game.Texel("t_bg_Left", 9, 360), game.Pixel(9, 360));
+
+                game.PointFor(left: true);
+                Assert.Equal(ScoreState.Player, solo.winState);
+                Assert.Equal(GameState.Transition, game.State);
+                Assert.Equal(game.Texel("t_winScreen", 640, 360), game.Pixel(640, 360));
+            }
+        }
+
+        [Fact]
+        public void AWinGoesOnToTheNextLevelAndALossBackToTheMenu()
+        {
+            using (Driver game = Driver.InMatch())
+            {
+                BLevel.max_score = 1;
+                game.PointFor(left: true);
+                game.Press(Keys.Enter);
+                Assert.Equal(GameState.Playing, game.State);
+                Assert.Equal(2, BLevel.number);
+
+                BLevel.max_score = 1;
+                game.PointFor(left: false);
+                Assert.Equal(GameState.Transition, game.State);
+                Assert.Equal(game.Texel("t_loseScreen", 640, 360), game.Pixel(640, 360));
+                game.Press(Keys.Enter);
+                Assert.Equal(GameState.MainMenu, game.State);
+            }
+        }
+
+        [Fact]
+        public void WinningLevelFourInTrialAsksForThePurchaseAndReturnsToTheMenu()
+        {
+            using (Driver game = Driver.AtMenu(saved: 4))
+            {
+                game.Press(Keys.Enter);
+                for (int n = 0; n < 3; n++)
+                    game.Press(Keys.Down);
+                game.Press(Keys.Enter);
+                Assert.Equal(4, BLevel.number);
+
+                BLevel.max_score = 1;
+                game.PointFor(left: true);
+                Assert.Equal(GameState.Transition, game.State);
+                Assert.Contains("Please Purchase the Game to go further..", game.Get<string>("s_tmp"));
+                game.Press(Keys.Enter);
+                Assert.Equal(GameState.MainMenu, game.State);
+                Assert.Equal(4, game.Get<int>("levels_unlocked"));
+            }
+        }
+
+        [Fact]
+        public void PauseHoldsTheMatchResumeGoesOnAndExitClearsItForTheMenu()
+        {
+            using (Driver game = Driver.InMatch())
+            {
+                BSolo solo = game.Get<BSolo>("solo");
+                game.Press(Keys.Escape);
+                Assert.Equal(GameState.Paused, game.State);
+                Vector2 at = BLevel.ball.Position;
+                game.Frames(30);
+                Assert.Equal(at, BLevel.ball.Position);
+
+                game.Press(Keys.Enter);
+                Assert.Equal(GameState.Playing, game.State);
+                Assert.Same(solo, game.Get<BSolo>("solo"));
+                game.Frames();
+                Assert.NotEqual(at, BLevel.ball.Position);
+
+                game.Press(Keys.Escape);
+                game.Press(Keys.Down);
+                game.Press(Keys.Enter);
+                Assert.Equal(GameState.MainMenu, game.State);
+                Assert.Null(BLevel.left);
+            }
+        }
+
+        [Fact]
+        public void TwoPlayersPlayAMatchAndTheLeftPlayersWinShowsThePlayerOneScreen()
+        {
+            using (Driver game = Driver.AtMenu())
+            {
+                game.Press(Keys.Down);
+                game.Press(Keys.Enter);
+                Assert.Equal(GameState.Player2Controller, game.State);
+                Assert.Equal(game.Texel("t_p2start", 9, 9), game.Pixel(9, 9));
+                game.Press(Keys.Escape);
+                Assert.Equal(GameState.MainMenu, game.State);
+
+                game.Press(Keys.Down);
+                game.Press(Keys.Enter);
+                game.Press(Keys.Enter);
+                Assert.Equal(GameState.LevelSelect, game.State);
+                game.Press(Keys.Enter);
+                Assert.Equal(GameState.MPlaying, game.State);
+
+                BMulti multi = game.Get<BMulti>("multi");
+                BPaddle left = Driver.Field<BPaddle>(multi, "pad_left"), right = Driver.Field<BPaddle>(multi, "pad_right");
+                float leftY = left.pos.Y, rightY = right.pos.Y;
+                game.Hold(Keys.W);
+                Assert.True(left.pos.Y < leftY && right.pos.Y < rightY);
+                game.Release();
+
+                BLevel.max_score = 1;
+                game.PointFor(left: true);
+                Assert.Equal(GameState.Transition, game.State);
+                Assert.Equal(game.Texel("t_player1WinScreen", 640, 360), game.Pixel(640, 360));
+                game.Press(Keys.Enter);
+                Assert.Equal(GameState.MainMenu, game.State);
+            }
+        }
+
+        [Theory]
+        [InlineData(2, "Instructions", "t_inst")]
+        [InlineData(3, "Credits", "t_credits")]
+        public void InstructionsAndCreditsOpenAndAnyKeyReturns(int row, string screen, string image)
+        {
+            using (Driver game = Driver.AtMenu())
+            {
+                for (int n = 0; n < row; n++)
+                    game.Press(Keys.S);
+                game.Press(Keys.Enter);
+                Assert.Equal(screen, game.State.ToString());
+                Assert.Equal(game.Texel(image, 9, 9), game.Pixel(9, 9));
+                game.Press(Keys.Space);
+                Assert.Equal(GameState.MainMenu, game.State);
+            }
+        }
+
+        [Fact]
+        public void BuyWithNobodySignedInShowsTheBuyPrivilegesMessage()
+        {
+            StringWriter shown = new StringWriter();
+            TextWriter console = Console.Out;
+            using (Driver game = Driver.AtMenu())
+            {
+                for (int n = 0; n < 4; n++)
+                    game.Press(Keys.Down);
+                Console.SetOut(shown);
+                try
+                {
+                    game.Press(Keys.Enter);
+                }
+                finally
+                {
+                    Console.SetOut(console);
+                }
+                Assert.Equal(GameState.MainMenu, game.State);
+            }
+            Assert.Contains("Buy priviledges required", shown.ToString());
+        }
+
+        [Fact]
+        public void QuitEndsTheGame()
+        {
+            using (Driver game = Driver.AtMenu())
+            {
+                bool exiting = false;
+                game.Exiting += delegate { exiting = true; };
+                for (int n = 0; n < 5; n++)
+                    game.Press(Keys.Down);
+                game.Press(Keys.Enter);
+                // The framework acts on the game's Exit at the end of its next frame.
+                game.RunOneFrame();
+                Assert.True(exiting);
+            }
+        }
+
+        [Fact]
+        public void EveryCuePlaysFromTheBanksAndEachMusicTrackStopsTheOther()
+        {
+            using (new Driver())
+            {
+                BSoundManager sound = BSoundManager.sharedManager;
+                foreach (BPSound effect in Enum.GetValues(typeof(BPSound)))
+                    sound.playSound(effect);
+
+                sound.playMMSound();
+                Cue menuMusic = Driver.Field<Cue>(sound, "cue_mm");
+                Assert.True(menuMusic.IsPlaying);
+                sound.playGameBGSound();
+                Cue gameMusic = Driver.Field<Cue>(sound, "cue_gamebg");
+                Assert.True(gameMusic.IsPlaying);
+                Assert.False(menuMusic.IsPlaying);
+                sound.playMMSound();
+                Assert.False(gameMusic.IsPlaying);
+            }
+        }
     }
 }
