@@ -26,7 +26,6 @@ namespace Beach_Paddle.Tests
                 Assert.True(Driver.Field<Cue>(BSoundManager.sharedManager, "cue_mm").IsPlaying);
             }
         }
-    
 
         [Fact]
         public void AWonLevelIsSavedInTheContainerAndReadAtTheNextStart()
@@ -34,8 +33,8 @@ namespace Beach_Paddle.Tests
             using (Driver game = Driver.InMatch())
             {
                 BLevel.max_score = 1;
-                Driver.Put(BLevel.ball, 1000, 100, 0);
-                game.Until(() => game.State == GameState.Transition);
+                game.PointFor(left: true);
+                Assert.Equal(GameState.Transition, game.State);
 
                 Assert.Equal(2, game.Get<int>("levels_unlocked"));
                 Assert.Equal(2, BitConverter.ToInt32(File.ReadAllBytes(Driver.SaveFile), 0));
@@ -46,7 +45,6 @@ namespace Beach_Paddle.Tests
                 Assert.Equal(2, game.Get<int>("levels_unlocked"));
             }
         }
-    
 
         [Fact]
         public void HoldingTheMagnetOrFanKeyTurnsTheBallAndShowsThePaddlesMagnetOrFan()
@@ -73,7 +71,6 @@ namespace Beach_Paddle.Tests
                 Assert.Equal(fan, game.Pixel(239, 420));        // at the paddle's fanPos
             }
         }
-    
 
         [Fact]
         public void TheMenuHighlightAndItsMarkersStepThroughEveryRowWithBuyInTrial()
