@@ -157,7 +157,9 @@ namespace Beach_Paddle
                     {
                         ball.Direction = 360 - ball.Direction;
                     }
-                    if (ball.CBox.X < bounds.Right || ball.CBox.Right > bounds.X)
+                    // With the flip above, reversing a hit on the left or right side (the narrower
+                    // overlap) mirrors the heading left to right.
+                    if (Math.Min(ball.CBox.Right, bounds.Right) - Math.Max(ball.CBox.X, bounds.X) < Math.Min(ball.CBox.Bottom, bounds.Bottom) - Math.Max(ball.CBox.Y, bounds.Y))
                     {
                         ball.Direction = ball.Direction - 180;
                     }

@@ -68,9 +68,10 @@ namespace Beach_Paddle
             // This gives the angle from the ball toward the fan; adding 180 and subtracting the
             // facing gives the ball's offset from the fan's axis. For example, with a facing of 0
             // and the ball directly to the right, atan2(0, negative) is 180, and 180 + 180 - 0 =
-            // 360 becomes 0, inside the cone.
+            // 360 becomes 0, inside the cone. The offset is then brought into -180 to 180.
             diff = MathHelper.ToDegrees((float)Math.Atan2((double)(bounds.Center.Y - ball.CBox.Center.Y), (bounds.Center.X - ball.CBox.Center.X)));
             diff = (180f + diff - cur_dir) % 360f;
+            diff = (diff > 180) ? diff - 360 : (diff < -180) ? diff + 360 : diff;
             if (diff < 30 && diff > -30 && dist < radius)
             {
                 diff = ball.Direction - ((180 + cur_dir) % 360);

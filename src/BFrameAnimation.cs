@@ -43,11 +43,11 @@ namespace Beach_Paddle
         }
         public void Draw(Vector2 pos, float rot, int frame)
         {
-            sprite.Draw(texture, pos, rects[frame % max_frames], Color.White, MathHelper.ToRadians(rot), new Vector2(frame_width / 2), 1.0f, SpriteEffects.None, 0.0f);
+            sprite.Draw(texture, pos, rects[frame % max_frames], Color.White, MathHelper.ToRadians(rot), new Vector2(frame_width / 2, texture.Height / 2), 1.0f, SpriteEffects.None, 0.0f);
         }
         public void DrawHInv(Vector2 pos, float rot, int frame)
         {
-            sprite.Draw(texture, pos, rects[frame % max_frames], Color.White, MathHelper.ToRadians(rot), new Vector2(frame_width / 2), 1.0f, SpriteEffects.FlipHorizontally, 0.0f);
+            sprite.Draw(texture, pos, rects[frame % max_frames], Color.White, MathHelper.ToRadians(rot), new Vector2(frame_width / 2, texture.Height / 2), 1.0f, SpriteEffects.FlipHorizontally, 0.0f);
         }
         public void Draw(Vector2 pos, int frame)
         {

@@ -429,11 +429,10 @@ namespace Beach_Paddle
             foreach (BPowerUp po in actPowerups)
             {
                 po.timeLeft -= gt.ElapsedGameTime.TotalSeconds;
-                if (po.timeLeft <= 0)
+                if (po.timeLeft <= 0 && gon == null)
                 {
                     po.DeActivatePowerUp();
                     gon = po;
-                    break;
                 }
             }
             if (gon != null)

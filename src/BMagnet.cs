@@ -63,6 +63,7 @@ namespace Beach_Paddle
             dist = (int)Math.Sqrt(Math.Pow((ball.CBox.Center.X - bounds.Center.X), 2) + Math.Pow((ball.CBox.Center.Y - bounds.Center.Y), 2));
             diff = MathHelper.ToDegrees((float)Math.Atan2((double)(bounds.Center.Y - ball.CBox.Center.Y), (bounds.Center.X - ball.CBox.Center.X)));
             diff = (180f + diff - cur_dir) % 360f;
+            diff = (diff > 180) ? diff - 360 : (diff < -180) ? diff + 360 : diff;
             if (diff < 30 && diff > -30 && dist < radius)
             {
                 diff = ball.Direction - ((180 + cur_dir) % 360);

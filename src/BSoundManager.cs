@@ -100,7 +100,9 @@ namespace Beach_Paddle
                     cue_gamebg.Stop(AudioStopOptions.AsAuthored);
             }
 
-            // A new cue is fetched on each call and replaces the one held before.
+            // A new cue is fetched on each call and replaces the one held before, which is stopped.
+            if (cue_mm != null && cue_mm.IsPlaying)
+                cue_mm.Stop(AudioStopOptions.AsAuthored);
             cue_mm = soundBank.GetCue(soundStrings[(int)BPSound.MainMenu]);
             cue_mm.Play();
         }
@@ -112,6 +114,8 @@ namespace Beach_Paddle
                     cue_mm.Stop(AudioStopOptions.AsAuthored);
             }
 
+            if (cue_gamebg != null && cue_gamebg.IsPlaying)
+                cue_gamebg.Stop(AudioStopOptions.AsAuthored);
             cue_gamebg = soundBank.GetCue(soundStrings[(int)BPSound.GameMusic]);
             cue_gamebg.Play();
         }

@@ -906,7 +906,7 @@ namespace Beach_Paddle
                 }
                 else if (prev_state == GameState.Playing)
                 {
-                    if (solo.winState == ScoreState.Player && selected_level != -1)
+                    if (solo.winState == ScoreState.Player && selected_level != -1 && selected_level < 25)
                     {
                         // continue onto the next level
                         state = GameState.Playing;

@@ -154,6 +154,28 @@ namespace Beach_Paddle.Tests
                 game.Press(Keys.Enter);
                 Assert.Equal(GameState.MainMenu, game.State);
             }
+            Driver.SetTrialMode(false);
+            try
+            {
+                using (Driver game = Driver.AtMenu(saved: 24))
+                {
+                    game.Press(Keys.Enter);
+                    for (int n = 0; n < 23; n++)
+                        game.Press(Keys.Down);
+                    game.Press(Keys.Enter);
+                    Assert.Equal(24, BLevel.number);
+
+                    BLevel.max_score = 1;
+                    game.PointFor(left: true);
+                    Assert.Contains("You have beat the game!!!", game.Get<string>("s_tmp"));
+                    game.Press(Keys.Enter);
+                    Assert.Equal(GameState.MainMenu, game.State);
+                }
+            }
+            finally
+            {
+                Driver.SetTrialMode(true);
+            }
         }
 
         [Fact]

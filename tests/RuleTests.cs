@@ -101,6 +101,40 @@ namespace Beach_Paddle.Tests
             Assert.Equal(-1, BLevel.number);
         }
 
+        [Fact]
+        public void AFanOrMagnetFacingZeroTurnsABallInItsConeAcrossTheSeam()
+        {
+            // Given 180, each faces 0 degrees; the ball lies 100 pixels in front, a little above.
+            BFan fan = new BFan(new Vector2(600, 300), 180, 0, 1, 400, new GameTime());
+            BMagnet magnet = new BMagnet(new Vector2(600, 300), 180, 0, 1, 400, new GameTime());
+            BBall ball = NewBall();
+            Driver.Put(ball, 732, 322, 90);
+            fan.GushBall(ball);
+            Assert.Equal(89, ball.Direction);
+            Driver.Put(ball, 722, 312, 90);
+            magnet.AttractBall(ball);
+            Assert.Equal(91, ball.Direction);
+        }
+
+        [Fact]
+        public void ABallBouncesOffTheSideOfAnEnemyThatItHits()
+        {
+            using (new Driver())
+            {
+                BBall ball = NewBall();
+                BEnemy enemy = new BEnemy(EType.crab, new Vector2(600, 300), 0, 100, new GameTime());
+                Rectangle box = enemy.bounds;
+                Driver.Put(ball, box.Center.X, box.Y - 12, 60);     // from above
+                Assert.True(enemy.IntersectThenChangeDir(ball));
+                Assert.Equal(300, ball.Direction);
+
+                enemy = new BEnemy(EType.crab, new Vector2(600, 300), 0, 100, new GameTime());
+                Driver.Put(ball, box.X - 12, box.Center.Y, 60);     // from the left
+                Assert.True(enemy.IntersectThenChangeDir(ball));
+                Assert.Equal(120, ball.Direction);
+            }
+        }
+
         static string Snapshot(BPaddle pad)
         {
             return string.Join(" ", pad.scale, pad.bounds, pad.halfHeight, pad.speed, pad.isInverse);
