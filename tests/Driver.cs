@@ -70,6 +70,16 @@ namespace Beach_Paddle.Tests
             return game;
         }
 
+        /// <summary>From the main menu, picks an unlocked level on the level select and plays it.</summary>
+        public void PlayLevel(int level)
+        {
+            Press(Keys.Enter);
+            for (int n = 1; n < level; n++)
+                Press(Keys.Down);
+            Press(Keys.Enter);
+            Assert.Equal(level, BLevel.number);
+        }
+
         public static void WriteSave(int levels)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(SaveFile));

@@ -159,11 +159,7 @@ namespace Beach_Paddle.Tests
             {
                 using (Driver game = Driver.AtMenu(saved: 24))
                 {
-                    game.Press(Keys.Enter);
-                    for (int n = 0; n < 23; n++)
-                        game.Press(Keys.Down);
-                    game.Press(Keys.Enter);
-                    Assert.Equal(24, BLevel.number);
+                    game.PlayLevel(24);
 
                     BLevel.max_score = 1;
                     game.PointFor(left: true);
@@ -183,11 +179,7 @@ namespace Beach_Paddle.Tests
         {
             using (Driver game = Driver.AtMenu(saved: 4))
             {
-                game.Press(Keys.Enter);
-                for (int n = 0; n < 3; n++)
-                    game.Press(Keys.Down);
-                game.Press(Keys.Enter);
-                Assert.Equal(4, BLevel.number);
+                game.PlayLevel(4);
 
                 BLevel.max_score = 1;
                 game.PointFor(left: true);
