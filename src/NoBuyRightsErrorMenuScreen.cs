@@ -39,15 +39,15 @@ namespace Beach_Paddle
                 {
                     try
                     {
-                        System.Collections.Generic.List<string> nop = new System.Collections.Generic.List<string>();
-                        nop.Add("Ok");
+                        List<string> buttons = new List<string>();
+                        buttons.Add("Ok");
 
                         m_msgBoxRes = Guide.BeginShowMessageBox(
                             "Buy priviledges required",
                             "This controller is either not signed in to xbox live, or the " +
                             "account it is linked to does not have the rights necessary to purchase this game. " +
                             "After closing this message, please try again with a signed in controller that has purchase rights.",
-                        nop, 0, MessageBoxIcon.Alarm, test, null);
+                        buttons, 0, MessageBoxIcon.Alarm, MessageBoxClosed, null);
                     }
                     catch {
                     }
@@ -60,7 +60,7 @@ namespace Beach_Paddle
             }
         }
 
-        static void test(IAsyncResult result)
+        static void MessageBoxClosed(IAsyncResult result)
         {
             // Got to end the dialog properly
             try
