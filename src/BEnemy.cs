@@ -128,8 +128,8 @@ namespace Beach_Paddle
         }
         public void Draw()
         {
-            tmp = (int)dir / 90;
-            if ( tmp == 1 || tmp == 2 )
+            int quarter = dir / 90;
+            if (quarter == 1 || quarter == 2)
             {
                 asset.DrawHInvScale(pos, (int)frame, scale);
             }
@@ -143,7 +143,6 @@ namespace Beach_Paddle
         { 
             a_time = time;
         }
-        int tmp;
 
         public bool IntersectThenChangeDir(BBall ball)
         {

@@ -32,7 +32,7 @@ namespace Beach_Paddle
             // max_angle of 40 then makes the sweep run from 270 to 310.
             dir = cur_dir = (180 + direction) % 360;
             turn_angle = max_angle + cur_dir;
-            a_time = gt.TotalGameTime.TotalMilliseconds; ;
+            a_time = gt.TotalGameTime.TotalMilliseconds;
             AorS = 1;
             change_dir = power;
             // A 64-pixel box at pos; its center is the point used for the distance and angle
@@ -69,7 +69,7 @@ namespace Beach_Paddle
             // facing gives the ball's offset from the fan's axis. For example, with a facing of 0
             // and the ball directly to the right, atan2(0, negative) is 180, and 180 + 180 - 0 =
             // 360 becomes 0, inside the cone. The offset is then brought into -180 to 180.
-            diff = MathHelper.ToDegrees((float)Math.Atan2((double)(bounds.Center.Y - ball.CBox.Center.Y), (bounds.Center.X - ball.CBox.Center.X)));
+            diff = MathHelper.ToDegrees((float)Math.Atan2(bounds.Center.Y - ball.CBox.Center.Y, (bounds.Center.X - ball.CBox.Center.X)));
             diff = (180f + diff - cur_dir) % 360f;
             diff = (diff > 180) ? diff - 360 : (diff < -180) ? diff + 360 : diff;
             if (diff < 30 && diff > -30 && dist < radius)
@@ -81,10 +81,8 @@ namespace Beach_Paddle
                 // toward 270.
                 ball.Direction += ((diff < 180) ? change_dir : -change_dir);
             }
-
-            return;
         }
 
-        public void Draw() { fan.Draw(pos, (float)cur_dir, frame); }
+        public void Draw() { fan.Draw(pos, cur_dir, frame); }
     }
 }

@@ -393,9 +393,8 @@ namespace Beach_Paddle
                 //found in the world and not idented
                 if (gm.beforeTime <= 0)
                 {
-                    Rectangle bl = ball.CBox;
                     //picked up by the ball, the player who hit last gets the power up
-                    if (bl.Intersects(gm.powerBall.CBox))
+                    if (ball.CBox.Intersects(gm.powerBall.CBox))
                     {
                         actPowerups.AddFirst(gm);
                         gm.ActivatePowerUp(leftHitLast);
@@ -403,8 +402,7 @@ namespace Beach_Paddle
                     //hit by paddles then active and find out which side it came from
                     else
                     {
-                        Rectangle rl = left.CBox;
-                        if (rl.Intersects(gm.powerBall.CBox))
+                        if (left.CBox.Intersects(gm.powerBall.CBox))
                         {
                             actPowerups.AddFirst(gm);
                             gm.ActivatePowerUp(true);

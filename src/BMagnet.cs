@@ -30,7 +30,7 @@ namespace Beach_Paddle
             radius = effect_dist;
             dir = cur_dir = (180 + direction) % 360;
             turn_angle = max_angle + cur_dir;
-            a_time = gt.TotalGameTime.TotalMilliseconds; ;
+            a_time = gt.TotalGameTime.TotalMilliseconds;
             AorS = 1;
             change_dir = power;
             // A 44-pixel box whose center is the point used for the distance and angle tests.
@@ -61,7 +61,7 @@ namespace Beach_Paddle
         public void AttractBall(BBall ball)
         {
             dist = (int)Math.Sqrt(Math.Pow((ball.CBox.Center.X - bounds.Center.X), 2) + Math.Pow((ball.CBox.Center.Y - bounds.Center.Y), 2));
-            diff = MathHelper.ToDegrees((float)Math.Atan2((double)(bounds.Center.Y - ball.CBox.Center.Y), (bounds.Center.X - ball.CBox.Center.X)));
+            diff = MathHelper.ToDegrees((float)Math.Atan2(bounds.Center.Y - ball.CBox.Center.Y, (bounds.Center.X - ball.CBox.Center.X)));
             diff = (180f + diff - cur_dir) % 360f;
             diff = (diff > 180) ? diff - 360 : (diff < -180) ? diff + 360 : diff;
             if (diff < 30 && diff > -30 && dist < radius)

@@ -36,7 +36,7 @@ namespace Beach_Paddle
             t_mmSansPurchase = mmSansPurchase;
             left = l; right = r;
             highlited = MMItem.Play;
-            a_time = (double)0;
+            a_time = 0;
             frame_no = 0;
             // These positions sit beside the Play row; each row below it is 42 pixels lower.
             lpos = new Vector2(470, 325);

@@ -74,7 +74,7 @@ namespace Beach_Paddle
                     bounds = new Rectangle(calculateBoundsX(), calculateBoundsY(), 5, 148);
                     score_pos = new Vector2(660, 30);
                     score_col = Color.Wheat;
-                    magRot = (270.0f);
+                    magRot = 270.0f;
                     break;
             }
             scale = new Vector2(1.0f, 0.75f);
@@ -301,7 +301,7 @@ namespace Beach_Paddle
             {
                 if (ball.CBox.Bottom < bounds.Bottom + 60)
                 {
-                    ball_dist = (bounds.Center.X - ball.CBox.Center.X);
+                    ball_dist = bounds.Center.X - ball.CBox.Center.X;
                     if (ball_dist < 150.0f && ball_dist > 20.0f)
                     {
                         ball.Direction += ball.Direction < 90 ? -5 : 5;

@@ -264,7 +264,7 @@ namespace Beach_Paddle
 
                     // The origin is the texture's top center, so girl_pos.X is the referee's
                     // horizontal middle; the image is drawn at 90 percent scale.
-                    spriteBatch.Draw(gir, girl_pos, null, new Color(1, 1, 1, alpha), 0.0f, new Vector2((float)(gir.Width / 2), (float)0.0f), new Vector2(0.9f, 0.9f), SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(gir, girl_pos, null, new Color(1, 1, 1, alpha), 0.0f, new Vector2(gir.Width / 2, 0.0f), new Vector2(0.9f, 0.9f), SpriteEffects.None, 0.0f);
                 }
             }
         }

@@ -883,7 +883,7 @@ namespace Beach_Paddle
             }
 
             // draw level indicators for the current selection
-            l_a.X = 300 + (int)((selected_level - 1) / 12) * 400;
+            l_a.X = 300 + (selected_level - 1) / 12 * 400;
             l_a.Y = 140 + ((selected_level - 1) % 12) * 35;
             l_b.X = l_a.X + 270;
             l_b.Y = l_a.Y;
@@ -959,9 +959,7 @@ namespace Beach_Paddle
             }
             if (s_tmp.Contains("Please Purchase the Game to go further.."))
             {
-                int s_x = 390;
-                int s_y = 100;
-                spriteBatch.DrawString(big_font, "Please Purchase the Game to go further...", new Vector2(s_x, s_y), Color.Gold);
+                spriteBatch.DrawString(big_font, "Please Purchase the Game to go further...", new Vector2(390, 100), Color.Gold);
             }
         }
 
