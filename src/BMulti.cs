@@ -141,14 +141,14 @@ namespace Beach_Paddle
             if (start_timer > 0 && lastPt != ScoreState.InGame) // lastPt is set for first round by the BMulti contructor
             {
                 if (lastPt == ScoreState.Player) realTxt = texLeft; else realTxt = texRight;
-                if (start_timer > 1.75)         // 2 - 1.75 = first quarter sec of time at start
+                if (start_timer > GIRL_STARTOF_STAYSTILL_TIME)         // 2 - 1.75 = first quarter sec of time at start
                 {
-                    float n = (float)(2.0 - start_timer) / GIRL_STARTOF_DISAPPEAR_TIME;
+                    float n = (float)(GIRL_STARTOF_APPEAR_TIME - start_timer) / GIRL_STARTOF_DISAPPEAR_TIME;
                     if (n != 0) n = (float)Math.Sqrt(n);		// This makes the curve ease-out instead of ease-in, I think.
                     float dull = (1.0f - n) * 0.75f + GIRL_STARTOF_DISAPPEAR_TIME;
                     col = new Color(1.0f, dull, 1.0f, 1.0f);
                 }
-                else if (start_timer < 0.25)     // The last quarter of a second before play resumes
+                else if (start_timer < GIRL_STARTOF_DISAPPEAR_TIME)     // The last quarter of a second before play resumes
                 {
                     float n = (float)start_timer / GIRL_STARTOF_DISAPPEAR_TIME;
                     float dull = (1.0f - n) * 0.75f + GIRL_STARTOF_DISAPPEAR_TIME;
@@ -190,14 +190,14 @@ namespace Beach_Paddle
                 if (realGirl != null)
                 {
                     float alpha = 1.0f;
-                    if (start_timer > 1.75)
+                    if (start_timer > GIRL_STARTOF_STAYSTILL_TIME)
                     {
                         float adjustSpeed = BLevel.GIRL_END_POSITION.Y - BLevel.GIRL_START_POSITION.Y;
-                        float n = (float)(2.0 - start_timer) / GIRL_STARTOF_DISAPPEAR_TIME;
+                        float n = (float)(GIRL_STARTOF_APPEAR_TIME - start_timer) / GIRL_STARTOF_DISAPPEAR_TIME;
                         if (n != 0) n = (float)Math.Sqrt(n);
                         girl_pos.Y = BLevel.GIRL_START_POSITION.Y + adjustSpeed * n;
                     }
-                    else if (start_timer < 0.25) { alpha = (float)start_timer / GIRL_STARTOF_DISAPPEAR_TIME; }
+                    else if (start_timer < GIRL_STARTOF_DISAPPEAR_TIME) { alpha = (float)start_timer / GIRL_STARTOF_DISAPPEAR_TIME; }
                     spriteBatch.Draw(realGirl, girl_pos, null, new Color(1.0f, 1.0f, 1.0f, alpha),
                                 0.0f, new Vector2(realGirl.Width / 2, 0),
                                 new Vector2(0.9f, 0.9f), SpriteEffects.None, 0.0f);
@@ -211,7 +211,7 @@ namespace Beach_Paddle
         // Make a legal new Mushball.
         private void Reset()
         {
-            start_timer = 2;
+            start_timer = GIRL_STARTOF_APPEAR_TIME;
             BLevel.ball.Reset();
             girl_pos = new Vector2(160.0f, 500.0f);
         }

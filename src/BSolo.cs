@@ -168,12 +168,12 @@ namespace Beach_Paddle
                         break;
                 }
 
-                if (start_timer > 1.75)
+                if (start_timer > GIRL_STARTOF_STAYSTILL_TIME)
                 {
                     // In the first phase, the green channel drops from 1.0 toward 0.45 on a
                     // square-root curve as val rises from 0 to 1. For example, a val of 0.25 gives
                     // sqrt 0.5 and a green of 0.725, while red and blue stay full.
-                    float val = (float)(2 - start_timer) / GIRL_STARTOF_DISAPPEAR_TIME;
+                    float val = (float)(GIRL_STARTOF_APPEAR_TIME - start_timer) / GIRL_STARTOF_DISAPPEAR_TIME;
                     if (val != 0.0f)
                     {
                         val = (float)Math.Sqrt(val);
@@ -182,7 +182,7 @@ namespace Beach_Paddle
                     float newG = (1 - val) * 0.55f + 0.45f;
                     col = new Color(1.0f, newG, 1.0f, 1.0f);
                 }
-                else if (start_timer < 0.25)
+                else if (start_timer < GIRL_STARTOF_DISAPPEAR_TIME)
                 {
                     // In the last phase, val falls as start_timer runs down, so green rises back
                     // toward 1.0.
@@ -241,12 +241,12 @@ namespace Beach_Paddle
                 if (gir != null)
                 {
                     float alpha = 1.0f;
-                    if (start_timer > 1.75)
+                    if (start_timer > GIRL_STARTOF_STAYSTILL_TIME)
                     {
                         // In the first phase, the referee moves from GIRL_START_POSITION.Y toward
                         // GIRL_END_POSITION.Y with the same square-root easing as the tint.
                         float len = (BLevel.GIRL_END_POSITION.Y - BLevel.GIRL_START_POSITION.Y);
-                        float val = (float)(2 - start_timer) / GIRL_STARTOF_DISAPPEAR_TIME;
+                        float val = (float)(GIRL_STARTOF_APPEAR_TIME - start_timer) / GIRL_STARTOF_DISAPPEAR_TIME;
                         if (val != 0.0f)
                         {
                             val = (float)Math.Sqrt(val);
@@ -254,7 +254,7 @@ namespace Beach_Paddle
 
                         girl_pos.Y = BLevel.GIRL_START_POSITION.Y + (len * val);
                     }
-                    else if (start_timer < 0.25)
+                    else if (start_timer < GIRL_STARTOF_DISAPPEAR_TIME)
                     {
                         float val = (float)start_timer / GIRL_STARTOF_DISAPPEAR_TIME;
                         // In the last phase, opacity follows the same shrinking ratio, so the
@@ -272,7 +272,7 @@ namespace Beach_Paddle
         /// Starts the two-second pause that Update, Draw and DrawBackground use to time their
         /// phases.
         /// </summary>
-        void Reset() { start_timer = 2.0; ball.Reset(); girl_pos = new Vector2(160, 500); }
+        void Reset() { start_timer = GIRL_STARTOF_APPEAR_TIME; ball.Reset(); girl_pos = new Vector2(160, 500); }
 
         public void ResumeGame(GameTime gt)
         {
