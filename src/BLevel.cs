@@ -356,106 +356,106 @@ namespace Beach_Paddle
             if(flag)
             {
             //update the magnets gushing and attracting
-            foreach (BMagnet bg in magnets)
+            foreach (BMagnet magnet in magnets)
             {
-                bg.Update(gt);
-                bg.AttractBall(ball);
+                magnet.Update(gt);
+                magnet.AttractBall(ball);
             }
             //update the fans gush moving and gushing
-            foreach (BFan bf in fans)
+            foreach (BFan fan in fans)
             {
-                bf.Update(gt);
-                bf.GushBall(ball);
+                fan.Update(gt);
+                fan.GushBall(ball);
             }
             }
             //update the enemies moving and rotating
-            foreach (BEnemy bj in enemies)
+            foreach (BEnemy enemy in enemies)
             {
-                bj.Update(gt);
+                enemy.Update(gt);
                 //check for collisions and get powerup could be random
-                if (!ball.isShadow && bj.IntersectThenChangeDir(ball))
+                if (!ball.isShadow && enemy.IntersectThenChangeDir(ball))
                 {
                     //random power up
                     int i = new Random().Next(12);
                     //only three or less power ups at any given time
                     if (powerups.Count + actPowerups.Count < 3)
                     {
-                        BPowerUp bpow = BPowerUp.getObject((EPowerUp)i,bj);
+                        BPowerUp bpow = BPowerUp.getObject((EPowerUp)i,enemy);
                         powerups.AddFirst(bpow);
                     }
                 }
            }
             //update the power ups disappearing, activating and deactiuvating
-            foreach (BPowerUp gm in powerups)
+            foreach (BPowerUp powerup in powerups)
             {
-                gm.Update();
-                gm.beforeTime -= gt.ElapsedGameTime.TotalSeconds;
+                powerup.Update();
+                powerup.beforeTime -= gt.ElapsedGameTime.TotalSeconds;
                 //found in the world and not idented
-                if (gm.beforeTime <= 0)
+                if (powerup.beforeTime <= 0)
                 {
                     //picked up by the ball, the player who hit last gets the power up
-                    if (ball.CBox.Intersects(gm.powerBall.CBox))
+                    if (ball.CBox.Intersects(powerup.powerBall.CBox))
                     {
-                        actPowerups.AddFirst(gm);
-                        gm.ActivatePowerUp(leftHitLast);
+                        actPowerups.AddFirst(powerup);
+                        powerup.ActivatePowerUp(leftHitLast);
                     }
                     //hit by paddles then active and find out which side it came from
                     else
                     {
-                        if (left.CBox.Intersects(gm.powerBall.CBox))
+                        if (left.CBox.Intersects(powerup.powerBall.CBox))
                         {
-                            actPowerups.AddFirst(gm);
-                            gm.ActivatePowerUp(true);
+                            actPowerups.AddFirst(powerup);
+                            powerup.ActivatePowerUp(true);
                         }
-                        else if (right.CBox.Intersects(gm.powerBall.CBox))
+                        else if (right.CBox.Intersects(powerup.powerBall.CBox))
                         {
-                            actPowerups.AddFirst(gm);
-                            gm.ActivatePowerUp(false);
+                            actPowerups.AddFirst(powerup);
+                            powerup.ActivatePowerUp(false);
                         }
                     }
                 }
             }
             //remove all the acivated power ups
-            foreach (BPowerUp go in actPowerups)
+            foreach (BPowerUp active in actPowerups)
             {
-                if(powerups.Contains(go))
-                powerups.Remove(go);
+                if(powerups.Contains(active))
+                powerups.Remove(active);
             }
             //deactivate the activated power ups
             //use only one list this time around
-            BPowerUp gon = null;
-            foreach (BPowerUp po in actPowerups)
+            BPowerUp expired = null;
+            foreach (BPowerUp active in actPowerups)
             {
-                po.timeLeft -= gt.ElapsedGameTime.TotalSeconds;
-                if (po.timeLeft <= 0 && gon == null)
+                active.timeLeft -= gt.ElapsedGameTime.TotalSeconds;
+                if (active.timeLeft <= 0 && expired == null)
                 {
-                    po.DeActivatePowerUp();
-                    gon = po;
+                    active.DeActivatePowerUp();
+                    expired = active;
                 }
             }
-            if (gon != null)
+            if (expired != null)
             {
-                actPowerups.Remove(gon);
+                actPowerups.Remove(expired);
             }
         }
 
         public static void DrawLevel()
         {
-            foreach (BMagnet bg in magnets)
+            foreach (BMagnet magnet in magnets)
             {
-                bg.Draw();
+                magnet.Draw();
             }
-            foreach (BFan bf in fans)
+            foreach (BFan fan in fans)
             {
-                bf.Draw();
+                fan.Draw();
             }
-            foreach (BEnemy bj in enemies)
+            foreach (BEnemy enemy in enemies)
             {
-                bj.Draw();
+                enemy.Draw();
             }
-            foreach (BPowerUp gm in powerups)
+            foreach (BPowerUp powerup in powerups)
             {
-                gm.Draw();
+                powerup.Draw();
             }
         }
 
