@@ -16,7 +16,7 @@ namespace Beach_Paddle
     class BFan
     {
         Vector2 pos;
-        int dir, turn_angle, frame, cur_dir, AorS, change_dir, radius;
+        int dir, turn_angle, frame, cur_dir, sweep_step, change_dir, radius;
         double a_time;     // The absolute game time.
         float xInc, yInc;
         Rectangle bounds;
@@ -33,7 +33,7 @@ namespace Beach_Paddle
             dir = cur_dir = (180 + direction) % 360;
             turn_angle = max_angle + cur_dir;
             a_time = gt.TotalGameTime.TotalMilliseconds;
-            AorS = 1;
+            sweep_step = 1;
             change_dir = power;
             // A 64-pixel box at pos; its center is the point used for the distance and angle
             // tests.
@@ -49,13 +49,13 @@ namespace Beach_Paddle
             if (a_time < gt.TotalGameTime.TotalMilliseconds)
             {
                 a_time += 20.0;
-                cur_dir += AorS;
+                cur_dir += sweep_step;
                 ++frame;
 
                 if (cur_dir >= turn_angle)
-                    AorS = -1;
+                    sweep_step = -1;
                 else if (cur_dir <= dir)
-                    AorS = 1;
+                    sweep_step = 1;
 
                 xInc = change_dir * (float)Math.Cos(MathHelper.ToRadians(cur_dir));
                 yInc = change_dir * (float)Math.Sin(MathHelper.ToRadians(cur_dir));

@@ -16,7 +16,7 @@ namespace Beach_Paddle
     class BMagnet
     {
         Vector2 pos;
-        int dir, turn_angle, cur_dir, AorS, change_dir, radius;
+        int dir, turn_angle, cur_dir, sweep_step, change_dir, radius;
         double a_time;     // The absolute game time.
         float xInc, yInc;
         Rectangle bounds;
@@ -31,7 +31,7 @@ namespace Beach_Paddle
             dir = cur_dir = (180 + direction) % 360;
             turn_angle = max_angle + cur_dir;
             a_time = gt.TotalGameTime.TotalMilliseconds;
-            AorS = 1;
+            sweep_step = 1;
             change_dir = power;
             // A 44-pixel box whose center is the point used for the distance and angle tests.
             bounds = new Rectangle((int)pos.X, (int)pos.Y, 44, 44);
@@ -46,12 +46,12 @@ namespace Beach_Paddle
                 // At most one step is taken per call, so a lagging clock is made up over later
                 // frames.
                 a_time += 20.0f;
-                cur_dir += AorS;
+                cur_dir += sweep_step;
 
                 if (cur_dir >= turn_angle)
-                    AorS = -1;
+                    sweep_step = -1;
                 else if (cur_dir <= dir)
-                    AorS = 1;
+                    sweep_step = 1;
 
                 xInc = change_dir * (float)Math.Cos(MathHelper.ToRadians(cur_dir));
                 yInc = change_dir * (float)Math.Sin(MathHelper.ToRadians(cur_dir));
