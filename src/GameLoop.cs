@@ -70,9 +70,9 @@ namespace Beach_Paddle
         // score
         int current_score;
 
-        //Temp items, should only be used in local functions
-        Vector2 a, b, tmp;
-        string s_tmp;
+        // pause menu markers, a temporary position and the win or lose screen's message
+        Vector2 pause_lpos, pause_rpos, tmp;
+        string trans_text;
 
         // Storage Device Stuff
         
@@ -121,8 +121,8 @@ namespace Beach_Paddle
         protected override void LoadContent()
         {
             // Create a new SpriteBatch, which can be used to draw textures.
-            a = new Vector2(495, 290);
-            b = new Vector2(735, 290);
+            pause_lpos = new Vector2(495, 290);
+            pause_rpos = new Vector2(735, 290);
             spriteBatch = new SpriteBatch(GraphicsDevice);
 
             //initiate sound_master
@@ -547,8 +547,8 @@ namespace Beach_Paddle
                 //if human entity is 0 then you lose
                 if (solo.winState == ScoreState.AI)
                 {
-                    s_tmp = "Computer Wins. Try Harder Next Time.";
-                    s_tmp += "\n\n\n\n\n\n\n\n\n\n\n           Press A to Continue...";
+                    trans_text = "Computer Wins. Try Harder Next Time.";
+                    trans_text += "\n\n\n\n\n\n\n\n\n\n\n           Press A to Continue...";
                 }
                 else // win!
                 {
@@ -557,46 +557,46 @@ namespace Beach_Paddle
                     if (!Guide.IsTrialMode)
                     { 
                         // Any more levels?
-                        s_tmp = "Congratulations!!!\n";
+                        trans_text = "Congratulations!!!\n";
                         if (selected_level < 25)
                         {
                             if (selected_level > levels_unlocked)
                             {
-                                s_tmp = s_tmp + "You have unlocked : " + BLevel.name[selected_level];
+                                trans_text = trans_text + "You have unlocked : " + BLevel.name[selected_level];
                             }
                             else
                             {
-                                s_tmp = s_tmp + "You Won.";
+                                trans_text = trans_text + "You Won.";
                             }
                         }
                         else
                         {
-                            s_tmp = s_tmp + "You have beat the game!!!";
+                            trans_text = trans_text + "You have beat the game!!!";
                         }
                     }
                     else
                     {
                         //any more levels?
-                        s_tmp = "Congratulations!!!\n";
+                        trans_text = "Congratulations!!!\n";
                         if (selected_level <= 4)
                         {
                             if (selected_level > levels_unlocked)
                             {
-                                s_tmp += "You have unlocked : " + BLevel.name[selected_level];
+                                trans_text += "You have unlocked : " + BLevel.name[selected_level];
                             }
                             else
                             {
-                                s_tmp += "You Won.";
+                                trans_text += "You Won.";
                             }
                         }
                         else
                         {
                             selected_level = -1;
-                            s_tmp += "Please Purchase the Game to go further..";
+                            trans_text += "Please Purchase the Game to go further..";
                         }
                     }
 
-                    s_tmp += "\n\n\n\n\n\n\n\n\n\n           Press A to Continue...";
+                    trans_text += "\n\n\n\n\n\n\n\n\n\n           Press A to Continue...";
                 }
 
                 solo.ClearLevel();
@@ -705,8 +705,8 @@ namespace Beach_Paddle
                 sound_master.playMMSound();
 
                 // set the string.
-                s_tmp = (multi.winState == ScoreState.Player2) ? "Player 2 Wins!!!" : "Player 1 Wins!!!";
-                s_tmp += "\n\n\n\n\n\n\n\n\n\n           Press A to Continue...";
+                trans_text = (multi.winState == ScoreState.Player2) ? "Player 2 Wins!!!" : "Player 1 Wins!!!";
+                trans_text += "\n\n\n\n\n\n\n\n\n\n           Press A to Continue...";
             }
 
             multi.Update(gt);
@@ -728,7 +728,7 @@ namespace Beach_Paddle
                 PlayingPad_GamePadButtonClicked(Buttons.LeftThumbstickUp, prev_state))
             {
                 pause_highlight = PauseCode.Resume;
-                a.X = 495; b.X = 735; b.Y = a.Y = 290;
+                pause_lpos.X = 495; pause_rpos.X = 735; pause_rpos.Y = pause_lpos.Y = 290;
             }
 
             //highlight quit
@@ -737,7 +737,7 @@ namespace Beach_Paddle
                 PlayingPad_GamePadButtonClicked(Buttons.LeftThumbstickDown, prev_state))
             {
                 pause_highlight = PauseCode.Exit;
-                a.X = 525; b.X = 700; b.Y = a.Y = 355;
+                pause_lpos.X = 525; pause_rpos.X = 700; pause_rpos.Y = pause_lpos.Y = 355;
             }
 
             if (KeyClicked(Keys.Enter) || PlayingPad_GamePadButtonClicked(Buttons.A, prev_state))
@@ -770,7 +770,7 @@ namespace Beach_Paddle
                     mm.Init(gt);
                 }
 
-                a.X = 495; b.X = 735; b.Y = a.Y = 290;
+                pause_lpos.X = 495; pause_rpos.X = 735; pause_rpos.Y = pause_lpos.Y = 290;
                 pause_highlight = PauseCode.Resume;
 
             }
@@ -793,8 +793,8 @@ namespace Beach_Paddle
             spriteBatch.Draw(this.t_pause, Vector2.Zero, Color.White);
 
             // draw the animation buttons
-            e2.Draw(a, (int)(i += 0.2f)); //e2
-            e3.DrawHInv(b, (int)(j += 0.2f)); //e3
+            e2.Draw(pause_lpos, (int)(i += 0.2f)); //e2
+            e3.DrawHInv(pause_rpos, (int)(j += 0.2f)); //e3
         }
 
         // level selection menu update
@@ -957,7 +957,7 @@ namespace Beach_Paddle
                     spriteBatch.Draw(this.t_player2WinScreen, Vector2.Zero, Color.White);
                 }
             }
-            if (s_tmp.Contains("Please Purchase the Game to go further.."))
+            if (trans_text.Contains("Please Purchase the Game to go further.."))
             {
                 spriteBatch.DrawString(big_font, "Please Purchase the Game to go further...", new Vector2(390, 100), Color.Gold);
             }

@@ -163,7 +163,7 @@ namespace Beach_Paddle.Tests
 
                     BLevel.max_score = 1;
                     game.PointFor(left: true);
-                    Assert.Contains("You have beat the game!!!", game.Get<string>("s_tmp"));
+                    Assert.Contains("You have beat the game!!!", game.Get<string>("trans_text"));
                     game.Press(Keys.Enter);
                     Assert.Equal(GameState.MainMenu, game.State);
                 }
@@ -184,7 +184,7 @@ namespace Beach_Paddle.Tests
                 BLevel.max_score = 1;
                 game.PointFor(left: true);
                 Assert.Equal(GameState.Transition, game.State);
-                Assert.Contains("Please Purchase the Game to go further..", game.Get<string>("s_tmp"));
+                Assert.Contains("Please Purchase the Game to go further..", game.Get<string>("trans_text"));
                 game.Press(Keys.Enter);
                 Assert.Equal(GameState.MainMenu, game.State);
                 Assert.Equal(4, game.Get<int>("levels_unlocked"));
