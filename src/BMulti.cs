@@ -192,10 +192,10 @@ namespace Beach_Paddle
                     float alpha = 1.0f;
                     if (start_timer > GIRL_STARTOF_STAYSTILL_TIME)
                     {
-                        float adjustSpeed = BLevel.GIRL_END_POSITION.Y - BLevel.GIRL_START_POSITION.Y;
+                        float len = BLevel.GIRL_END_POSITION.Y - BLevel.GIRL_START_POSITION.Y;
                         float n = (float)(GIRL_STARTOF_APPEAR_TIME - start_timer) / GIRL_STARTOF_DISAPPEAR_TIME;
                         if (n != 0) n = (float)Math.Sqrt(n);
-                        girl_pos.Y = BLevel.GIRL_START_POSITION.Y + adjustSpeed * n;
+                        girl_pos.Y = BLevel.GIRL_START_POSITION.Y + len * n;
                     }
                     else if (start_timer < GIRL_STARTOF_DISAPPEAR_TIME) { alpha = (float)start_timer / GIRL_STARTOF_DISAPPEAR_TIME; }
                     spriteBatch.Draw(realGirl, girl_pos, null, new Color(1.0f, 1.0f, 1.0f, alpha),
@@ -208,7 +208,7 @@ namespace Beach_Paddle
 
         #region Private Methods
         #region Reset
-        // Make a legal new Mushball.
+        // Start the pause after a point with a new ball.
         private void Reset()
         {
             start_timer = GIRL_STARTOF_APPEAR_TIME;
@@ -221,7 +221,7 @@ namespace Beach_Paddle
         {
             foreach (BMagnet m in BLevel.magnets) { m.StablizeFrame(gt.TotalGameTime.TotalMilliseconds); }
             foreach (BEnemy e in BLevel.enemies) { e.StablizeFrame(gt.TotalGameTime.TotalMilliseconds); }
-            foreach (BFan d in BLevel.fans) { d.StablizeFrame(gt.TotalGameTime.TotalMilliseconds); }
+            foreach (BFan f in BLevel.fans) { f.StablizeFrame(gt.TotalGameTime.TotalMilliseconds); }
         }
 
 
