@@ -158,7 +158,8 @@ namespace Beach_Paddle
                     }
                     // With the flip above, reversing a hit on the left or right side (the narrower
                     // overlap) mirrors the heading left to right.
-                    if (Math.Min(ball.CBox.Right, bounds.Right) - Math.Max(ball.CBox.X, bounds.X) < Math.Min(ball.CBox.Bottom, bounds.Bottom) - Math.Max(ball.CBox.Y, bounds.Y))
+                    Rectangle overlap = Rectangle.Intersect(ball.CBox, bounds);
+                    if (overlap.Width < overlap.Height)
                     {
                         ball.Direction = ball.Direction - 180;
                     }
